@@ -212,7 +212,7 @@ namespace GraphicalPrimitives
         /// <summary>Changes the drawing direction of the slices from clockwise to counterclockwise or vice versa.</summary>
         public void ChangeDrawingDirection()
         {
-            dirDrawing = (dirDrawing == Rotation.Clockwise) ? Rotation.Counterclock : Rotation.Clockwise;
+            dirDrawing = (dirDrawing == Rotation.Clockwise) ? Rotation.CounterClockwise : Rotation.Clockwise;
             SweepAngles();
         }
         /// <summary>Draws the circle.</summary>

@@ -140,6 +140,11 @@ namespace GraphicalPrimitives
         {
             get { return rc; }
         }
+        /// <summary>Rectangle around the object: the closed rectangle.</summary>
+        public Rectangle RectAround
+        {
+            get { return rc; }
+        }
         /// <summary>The rectangle area of a single square cell which is indexable as an entry in a two-dimensional matrix or in a one-dimensional array.</summary>
         /// <param name="iCell">
         /// An integer that may vary in the range {0, 1, ..., (rows*columns - 1)}.

@@ -52,7 +52,7 @@ namespace GraphicalPrimitives {
             clrBorder = Color.DarkGray;
             penBorders = new Pen(clrBorder);
             /* */
-            dirDrawing = Rotation.CLOCKWISE;
+            dirDrawing = Rotation.Clockwise;
             m_angle = Auxi_Convert.DegreeToRadian(angleDegree);
             sweep = new double[vals.Length];
             SweepAngles();
@@ -96,7 +96,7 @@ namespace GraphicalPrimitives {
             for (int i = 0; i < vals.Length; i++) {
                 sweep[i] = 2.0 * Math.PI * vals[i] / total;
             }
-            if (dirDrawing == Rotation.CLOCKWISE)
+            if (dirDrawing == Rotation.Clockwise)
                 for (int i = 0; i < vals.Length; i++)
                     sweep[i] *= -1.0;
         }
@@ -196,8 +196,8 @@ namespace GraphicalPrimitives {
             }
         }
         public void ChangeDrawingDirection() {
-            dirDrawing = (dirDrawing == Rotation.CLOCKWISE) 
-                       ? Rotation.COUNTERCLOCKWISE : Rotation.CLOCKWISE;
+            dirDrawing = (dirDrawing == Rotation.Clockwise) 
+                       ? Rotation.CounterClockwise : Rotation.Clockwise;
             SweepAngles();
         }
 
@@ -260,7 +260,7 @@ namespace GraphicalPrimitives {
             double jAngle = m_angle;
             for (int i = 0; i < iBorderToMove; i++)
                 jAngle += sweep[i];
-            if (dirDrawing == Rotation.CLOCKWISE) {
+            if (dirDrawing == Rotation.Clockwise) {
                 iSector_Clockwise = iBorderToMove;
                 min_angle_Resectoring = jAngle + sweep[iSector_Clockwise];
                 iSector_Counterclock = ((iSector_Clockwise == 0) ? vals.Length - 1 : iSector_Clockwise - 1);

@@ -27,7 +27,7 @@ namespace GraphicalPrimitives
         Circle_SlidingPartitions circlePressed;
         int iCirclePressed;
 
-        TextM info;
+        MoveableText info;
         string infotext = "Resizing can be started at any border point (left button).\nBorders between the neighbouring sectors are movable.\nBy any inner point a circle can be moved (left button) or rotated (right button).\nThe order of circles can be changed via the context menu.\nCircles can be added and deleted.";
         bool bShowCovers;
 
@@ -96,7 +96,7 @@ namespace GraphicalPrimitives
                 new PointF(220, 410), 130, -45, RandomValues(17));
 
             cir.SetColors(Auxi_Colours.SmoothColorsList(cir.Values.Length, Color.Cyan, Color.Blue));
-            cir.DrawingDirection = Rotation.Counterclock;
+            cir.DrawingDirection = Rotation.CounterClockwise;
             circles.Add(cir);
 
             circles.Add(new Circle_SlidingPartitions(this, mover,
@@ -105,9 +105,10 @@ namespace GraphicalPrimitives
             scCovers = new SolitaryControl(btnCovers); 
             scAdd = new SolitaryControl(btnAdd); 
             
-            info = new TextM(
+            info = new MoveableText(
                 this, new Point(260, 480), infotext);
             info.BackColor = Color.LightCyan;
+            info.ShowBackground = true;
         }
 
         double[] RandomValues (int nVals)
@@ -171,6 +172,8 @@ namespace GraphicalPrimitives
                     else if (e.Button == MouseButtons.Right)
                         sect.StartRotation(e.Location);
                 }
+                else if (go is MoveableText && e.Button == MouseButtons.Right)
+                    info.StartRotation(e.Location);
             }
 
             ContextMenuStrip = null;
@@ -201,7 +204,7 @@ namespace GraphicalPrimitives
                         }
                         ContextMenuStrip = menuOnCircles;
                     }
-                    else if (go is TextM)
+                    else if (go is MoveableText)
                     {
                         ContextMenuStrip = menuOnInfo;
                     }
@@ -334,6 +337,7 @@ namespace GraphicalPrimitives
                         circlePressed.Radius, Auxi_Convert.RadianToDegree(sample.Angle), sample.Values);
                 
                     circNew.SetColors(sample.Colors);
+                    circNew.DrawingDirection = circlePressed.DrawingDirection;
                     circles.RemoveAt(iCirclePressed);
                     circles.Insert(iCirclePressed, circNew);
                     RenewMover();
@@ -471,7 +475,7 @@ namespace GraphicalPrimitives
 
         void RestoreFromRegistry()
         {
-            string path = Auxi_DLL_Internal.PathDefinedByExecutable();
+            string path = Form_Main.strRegKey;
             path += strAddRegKey;
             RegistryKey key = null;
             try
@@ -493,7 +497,7 @@ namespace GraphicalPrimitives
                                 scCovers  = SolitaryControl.FromRegistry(key, "scCovers", btnCovers);
                                 scAdd = SolitaryControl.FromRegistry(key, "scAdd", btnAdd);
 
-                                info = TextM.FromRegistry(this, key, "Info");
+                                info = MoveableText.FromRegistry(this, key, "Info");
 
                                 circles.Clear();
                                 for (int i = 0; i < countCircles; i++)

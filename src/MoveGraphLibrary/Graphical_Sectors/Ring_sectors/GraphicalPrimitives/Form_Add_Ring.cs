@@ -184,7 +184,7 @@ namespace GraphicalPrimitives
         {
           if (e.Button == MouseButtons.Left)
           {
-            if (mover.CaughtNodeShape == NodeShape.strip)
+            if (mover.CaughtNodeShape == NodeShape.Strip)
               ring.StartResectoring(mover.CaughtNode);
             else
               ring.StartResizing(e.Location, mover.CaughtNode);
