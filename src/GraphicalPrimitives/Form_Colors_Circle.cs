@@ -32,6 +32,11 @@ namespace GraphicalPrimitives
             circle.SetColors(colors);
             circle.DrawingDirection = direction;
             ConstructSampleCircles();
+
+            // Position "btnOK" under the circle and the size of the window
+            btnOK.Location = new Point(Convert.ToInt32(circle.Center.X) - btnOK.Width / 2,
+                                       Convert.ToInt32(circle.Center.Y + circle.Radius) + 5 * radiusSmall);
+            ClientSize = new Size(Convert.ToInt32(cm * 4), btnOK.Bottom + 2 * radiusSmall);
         }
 
         /// <summary>

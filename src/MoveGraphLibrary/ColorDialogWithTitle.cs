@@ -1,44 +1,26 @@
 using System;
-using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace MoveGraphLibrary
 {
     /// <summary>
-    /// Color dialog with its own caption. Under Mono the dialog is a managed form (kept in the non-public
-    /// field "form" of CommonDialog) whose Text is set; under Windows the hook sets the window's text.
+    /// Color dialog with its own caption, set as in FontDialogWithTitle.
     /// </summary>
     public class ColorDialogWithTitle : ColorDialog
     {
-        private const int WM_INITDIALOG = 0x0110;
-
         private string m_title = "Color";
-
-        [DllImport("user32.dll", CharSet = CharSet.Auto)]
-        private static extern bool SetWindowText(IntPtr hWnd, string text);
 
         /// <summary>Caption of the dialog.</summary>
         public string Title
         {
             get { return m_title; }
-            set
-            {
-                m_title = value;
-                FieldInfo fi = typeof(CommonDialog).GetField("form", BindingFlags.Instance | BindingFlags.NonPublic);
-                Form form = (fi != null) ? fi.GetValue(this) as Form : null;
-                if (form != null) {
-                    form.Text = value;
-                }
-            }
+            set { m_title = FontDialogWithTitle.SetTitle(this, value); }
         }
 
         /// <summary>Sets the caption when the Windows dialog starts.</summary>
         protected override IntPtr HookProc(IntPtr hWnd, int msg, IntPtr wparam, IntPtr lparam)
         {
-            if (msg == WM_INITDIALOG) {
-                SetWindowText(hWnd, m_title);
-            }
+            FontDialogWithTitle.HookTitle(hWnd, msg, m_title);
             return base.HookProc(hWnd, msg, wparam, lparam);
         }
     }

@@ -22,23 +22,31 @@ namespace MoveGraphLibrary
         public string Title
         {
             get { return m_title; }
-            set
-            {
-                m_title = value;
-                FieldInfo fi = typeof(CommonDialog).GetField("form", BindingFlags.Instance | BindingFlags.NonPublic);
-                Form form = (fi != null) ? fi.GetValue(this) as Form : null;
-                if (form != null) {
-                    form.Text = value;
-                }
+            set { m_title = SetTitle(this, value); }
+        }
+
+        /// <summary>Sets the caption of the dialog's managed form (Mono); gives the title back.</summary>
+        internal static string SetTitle(CommonDialog dlg, string title)
+        {
+            FieldInfo fi = typeof(CommonDialog).GetField("form", BindingFlags.Instance | BindingFlags.NonPublic);
+            Form form = (fi != null) ? fi.GetValue(dlg) as Form : null;
+            if (form != null) {
+                form.Text = title;
+            }
+            return title;
+        }
+        /// <summary>Sets the caption when the Windows dialog starts.</summary>
+        internal static void HookTitle(IntPtr hWnd, int msg, string title)
+        {
+            if (msg == WM_INITDIALOG) {
+                SetWindowText(hWnd, title);
             }
         }
 
         /// <summary>Sets the caption when the Windows dialog starts.</summary>
         protected override IntPtr HookProc(IntPtr hWnd, int msg, IntPtr wparam, IntPtr lparam)
         {
-            if (msg == WM_INITDIALOG) {
-                SetWindowText(hWnd, m_title);
-            }
+            HookTitle(hWnd, msg, m_title);
             return base.HookProc(hWnd, msg, wparam, lparam);
         }
     }

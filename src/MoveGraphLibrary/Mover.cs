@@ -91,6 +91,7 @@ namespace MoveGraphLibrary
 
         /// <summary>
         /// Hands the mouse's shift to the caught object and renews its cover; true while an object is caught.
+        /// A move without shift is not handed on.
         /// With nothing caught, shows the cursor of the node under the mouse.
         /// </summary>
         public bool Move(Point pt)
@@ -105,6 +106,9 @@ namespace MoveGraphLibrary
                 return false;
             }
             int dx = pt.X - m_ptLast.X, dy = pt.Y - m_ptLast.Y;
+            if (dx == 0 && dy == 0) {
+                return true;                // No shift (as after the object puts the cursor where it is): nothing to hand on
+            }
             m_ptLast = pt;
             m_caught.MoveNode(m_node, dx, dy, pt, m_catcher);
             m_caught.DefineCover();
