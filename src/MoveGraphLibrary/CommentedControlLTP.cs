@@ -10,34 +10,31 @@ namespace MoveGraphLibrary
     /// control's bounds or on the comment. The comment's position is kept relative to the control:
     /// to its right, vertically centred.
     /// </summary>
-    public class CommentedControlLTP : GraphicalObject
+    public class CommentedControlLTP : SolitaryControl
     {
         private int m_version = 620;
 
         private Form form;
-        private Control m_control;
         private string m_text;                  // Comment
         private Font m_font;                    // Font of the comment
         private SizeF m_sizeText;               // Measured size of the comment
         private int m_space = 6;                // From the control's right side to the comment
-        private int m_offset = 3;               // Distance of the frame's middle line from the control's bounds
-        private int m_halfstrip = 3;            // Half width of the frame
 
         /// <summary>A control with its comment to the right of it.</summary>
         /// <param name="frm">The form of the control.</param>
         /// <param name="control">The control.</param>
         /// <param name="comment">The comment.</param>
         public CommentedControlLTP(Form frm, Control control, string comment)
+            : base(control)
         {
             form = frm;
-            m_control = control;
             m_text = comment;
             m_font = control.Font;
             m_sizeText = Auxi_Geometry.MeasureString(form, m_text, m_font);
         }
 
         /// <summary>Font of the control and of the comment.</summary>
-        public Font Font
+        public new Font Font
         {
             get { return m_font; }
             set
@@ -64,48 +61,20 @@ namespace MoveGraphLibrary
             }
         }
 
-        /// <summary>Four strips along the sides of the control, just outside it, and the comment's rectangle.</summary>
+        /// <summary>The frame of the control (nodes 0 to 3) and the comment's rectangle (node 4).</summary>
         public override void DefineCover()
         {
-            Rectangle rc = m_control.Bounds;
-            rc.Inflate(m_offset, m_offset);
-            Point lt = rc.Location, rt = new Point(rc.Right, rc.Top), rb = new Point(rc.Right, rc.Bottom), lb = new Point(rc.Left, rc.Bottom);
+            CoverNode[] nodes = FrameNodes(1);
             Rectangle rcText = RectText();
-            CoverNode[] nodes = new CoverNode[] {
-                new CoverNode(0, lt, lb, m_halfstrip), new CoverNode(1, rt, rb, m_halfstrip),
-                new CoverNode(2, lt, rt, m_halfstrip), new CoverNode(3, lb, rb, m_halfstrip),
-                new CoverNode(4, new Point[] { rcText.Location, new Point(rcText.Right, rcText.Top),
-                                               new Point(rcText.Right, rcText.Bottom), new Point(rcText.Left, rcText.Bottom) }) };
-            foreach (CoverNode node in nodes) {
-                node.Cursor = Cursors.SizeAll;
-            }
+            nodes[4] = new CoverNode(4, new Point[] { rcText.Location, new Point(rcText.Right, rcText.Top),
+                                                      new Point(rcText.Right, rcText.Bottom), new Point(rcText.Left, rcText.Bottom) });
             cover = new Cover(nodes);
-        }
-        /// <summary>Moves the control and its comment by dx and dy.</summary>
-        /// <param name="dx">The increment on the x axis.</param>
-        /// <param name="dy">The increment on the y axis.</param>
-        public override void Move(int dx, int dy)
-        {
-            m_control.Location = new Point(m_control.Left + dx, m_control.Top + dy);
-        }
-        /// <summary>Any node moved by the left button moves the control with its comment.</summary>
-        /// <param name="i">The caught node.</param>
-        /// <param name="dx">The increment on the x axis.</param>
-        /// <param name="dy">The increment on the y axis.</param>
-        /// <param name="ptM">The mouse position.</param>
-        /// <param name="catcher">The pressed mouse button.</param>
-        public override bool MoveNode(int i, int dx, int dy, Point ptM, MouseButtons catcher)
-        {
-            if (catcher == MouseButtons.Left) {
-                Move(dx, dy);
-            }
-            return false;
         }
 
         /// <summary>Writes the control's location, the comment and the font into the registry.</summary>
         /// <param name="regkey">Key in the registry.</param>
         /// <param name="name">Name of the value.</param>
-        public void IntoRegistry(RegistryKey regkey, string name)
+        public new void IntoRegistry(RegistryKey regkey, string name)
         {
             try {
                 regkey.SetValue(name, new string[] {

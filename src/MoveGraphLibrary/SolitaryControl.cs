@@ -13,7 +13,8 @@ namespace MoveGraphLibrary
     {
         private int m_version = 620;
 
-        private Control m_control;
+        /// <summary>The control moved by the mouse.</summary>
+        protected Control m_control;
         private int m_offset = 3;               // Distance of the frame's middle line from the control's bounds
         private int m_halfstrip = 3;            // Half width of the frame
 
@@ -34,16 +35,24 @@ namespace MoveGraphLibrary
         /// <summary>Four strips along the sides of the control, just outside it.</summary>
         public override void DefineCover()
         {
+            cover = new Cover(FrameNodes());
+        }
+        /// <summary>The frame: four strips along the sides of the control (nodes 0 to 3), with room for more nodes after them.</summary>
+        /// <param name="nMore">Number of nodes that follow the frame.</param>
+        protected CoverNode[] FrameNodes(int nMore = 0)
+        {
             Rectangle rc = m_control.Bounds;
             rc.Inflate(m_offset, m_offset);
             Point lt = rc.Location, rt = new Point(rc.Right, rc.Top), rb = new Point(rc.Right, rc.Bottom), lb = new Point(rc.Left, rc.Bottom);
-            CoverNode[] nodes = new CoverNode[] {
-                new CoverNode(0, lt, lb, m_halfstrip), new CoverNode(1, rt, rb, m_halfstrip),
-                new CoverNode(2, lt, rt, m_halfstrip), new CoverNode(3, lb, rb, m_halfstrip) };
-            foreach (CoverNode node in nodes) {
-                node.Cursor = Cursors.SizeAll;
+            CoverNode[] nodes = new CoverNode[4 + nMore];
+            nodes[0] = new CoverNode(0, lt, lb, m_halfstrip);
+            nodes[1] = new CoverNode(1, rt, rb, m_halfstrip);
+            nodes[2] = new CoverNode(2, lt, rt, m_halfstrip);
+            nodes[3] = new CoverNode(3, lb, rb, m_halfstrip);
+            for (int i = 0; i < 4; i++) {
+                nodes[i].Cursor = Cursors.SizeAll;
             }
-            cover = new Cover(nodes);
+            return nodes;
         }
         /// <summary>Moves the control by dx and dy.</summary>
         /// <param name="dx">The increment on the x axis.</param>

@@ -161,7 +161,9 @@ namespace GraphicalPrimitives.Tests
         [Fact]
         public void Circles_DefaultView_MoveResizeSlideTurn()
         {
-            Form_Circles_SlidingPartitions form = UI.Show(new Form_Circles_SlidingPartitions());
+            Form_Circles_SlidingPartitions form = new Form_Circles_SlidingPartitions();
+            typeof(Form_Circles_SlidingPartitions).GetField("rand", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, new Random(1));
+            UI.Show(form);
             List<Circle_SlidingPartitions> circles = UI.Field<List<Circle_SlidingPartitions>>(form, "circles");
             Assert.Equal(new[] { 7, 4, 17, 1 }, circles.Select(c => c.Values.Length));
             Circle_SlidingPartitions circle = circles[0];

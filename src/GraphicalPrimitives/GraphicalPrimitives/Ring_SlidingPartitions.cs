@@ -329,7 +329,7 @@ namespace GraphicalPrimitives {
                 }
             } else if (catcher == MouseButtons.Right) {
                 double angle = Auxi_Geometry.Line_Angle(this.m_center, (PointF)ptM);
-                this.m_angle = angle - this.compensation;
+                this.Angle = angle - this.compensation;
                 bNeedsDefineCover = true;
             }
             return bNeedsDefineCover;
