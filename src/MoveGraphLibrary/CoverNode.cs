@@ -4,13 +4,12 @@ using System.Windows.Forms;
 namespace MoveGraphLibrary
 {
     /// <summary>
-    /// A node of a cover: a circle, a strip along a segment or a polygon.
+    /// A node of a cover: a circle, a strip along a segment or a polygon. Its number i is its place in the cover.
     /// </summary>
     public class CoverNode
     {
         private static float halfstripDefault = 3;
 
-        private int m_number;
         private NodeShape m_shape;
         private PointF m_center;            // Circle
         private float m_radius;
@@ -23,7 +22,6 @@ namespace MoveGraphLibrary
         /// <summary>A circle node.</summary>
         public CoverNode(int i, PointF ptC, float rad)
         {
-            m_number = i;
             m_shape = NodeShape.Circle;
             m_center = ptC;
             m_radius = rad;
@@ -47,7 +45,6 @@ namespace MoveGraphLibrary
         /// <summary>A strip node along the segment from pt0 to pt1, halfstrip to each side.</summary>
         public CoverNode(int i, PointF pt0, PointF pt1, float halfstrip)
         {
-            m_number = i;
             m_shape = NodeShape.Strip;
             m_ptA = pt0;
             m_ptB = pt1;
@@ -56,7 +53,6 @@ namespace MoveGraphLibrary
         /// <summary>A polygon node.</summary>
         public CoverNode(int i, Point[] pts)
         {
-            m_number = i;
             m_shape = NodeShape.Polygon;
             m_pts = new PointF[pts.Length];
             for (int j = 0; j < pts.Length; j++) {
@@ -72,11 +68,6 @@ namespace MoveGraphLibrary
             m_cursor = cursor;
         }
 
-        /// <summary>Number of the node in its cover.</summary>
-        public int Number
-        {
-            get { return m_number; }
-        }
         /// <summary>Shape of the node.</summary>
         public NodeShape Shape
         {
