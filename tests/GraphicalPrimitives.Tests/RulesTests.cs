@@ -108,20 +108,21 @@ namespace GraphicalPrimitives.Tests
 
         // A partition follows the mouse, the two sectors beside it share their sum, the others stay; dragged on past
         // the next partition it stops before the sector between vanishes. Also after a turn by the right button
-        // (caught at 300 degrees, turned by 200: the angles of the partitions cross 0).
+        // (caught at 300 degrees, turned by 300: the angles of the partitions cross 0, and so does the first partition
+        // as it slides; the last one still slides all the way after it).
         [Theory]
         [InlineData(true, Rotation.Clockwise, 0)]
         [InlineData(true, Rotation.CounterClockwise, 0)]
         [InlineData(false, Rotation.Clockwise, 0)]
         [InlineData(false, Rotation.CounterClockwise, 0)]
-        [InlineData(true, Rotation.Clockwise, 200)]
-        [InlineData(true, Rotation.CounterClockwise, 200)]
-        [InlineData(false, Rotation.Clockwise, 200)]
-        [InlineData(false, Rotation.CounterClockwise, 200)]
+        [InlineData(true, Rotation.Clockwise, 300)]
+        [InlineData(true, Rotation.CounterClockwise, 300)]
+        [InlineData(false, Rotation.Clockwise, 300)]
+        [InlineData(false, Rotation.CounterClockwise, 300)]
         public void SlidingPartition_KeepsTheSumOfItsSectors_StopsBeforeOneVanishes(bool ring, Rotation dir, int turnDegrees)
         {
             const int n = 4;
-            for (int k = 0; k < n; k++) {
+            foreach (int[] order in new[] { new[] { 0, n - 1 }, new[] { 1 }, new[] { 2 } }) {   // partitions slid one after another on one object
                 Slidable s = Make(ring, dir);
                 if (turnDegrees != 0) {
                     double a0 = s.Angle();
@@ -131,31 +132,33 @@ namespace GraphicalPrimitives.Tests
                     s.Mover.Release();
                     Assert.True(Math.Abs(Diff(s.Angle(), a0 + Rad(turnDegrees))) < 0.02, "not turned");
                 }
-                double[] before = (double[])s.Vals().Clone();
-                int ccw = dir == Rotation.Clockwise ? (k + n - 1) % n : k;   // sector on the counterclockwise side of partition k
-                int cw = dir == Rotation.Clockwise ? k : (k + n - 1) % n;
-                double sum = before[ccw] + before[cw];
-                double jk = s.Partition(k);
+                foreach (int k in order) {
+                    double[] before = (double[])s.Vals().Clone();
+                    int ccw = dir == Rotation.Clockwise ? (k + n - 1) % n : k;   // sector on the counterclockwise side of partition k
+                    int cw = dir == Rotation.Clockwise ? k : (k + n - 1) % n;
+                    double sum = before[ccw] + before[cw];
+                    double jk = s.Partition(k);
 
-                Assert.True(s.Mover.Catch(s.At(jk), MouseButtons.Left));
-                Assert.Equal(NodeShape.Strip, s.Mover.CaughtNodeShape);
-                Assert.Equal(k, s.Mover.CaughtNode);
-                s.StartResectoring(k);
-                Assert.True(s.Mover.Move(s.At(jk + 0.15)));
-                double moved = Diff(s.Partition(k), jk);
-                Assert.True(Math.Abs(moved - 0.15) < 0.02, string.Format("partition {0} moved by {1:F3} rad, not 0.15 (angle {2:F3})", k, moved, s.Angle()));
-                double[] after = s.Vals();
-                Assert.Equal(sum, after[ccw] + after[cw], 9);
-                Assert.True(after[ccw] < before[ccw]);
-                for (int i = 0; i < n; i++)
-                    if (i != ccw && i != cw) Assert.Equal(before[i], after[i]);
+                    Assert.True(s.Mover.Catch(s.At(jk), MouseButtons.Left));
+                    Assert.Equal(NodeShape.Strip, s.Mover.CaughtNodeShape);
+                    Assert.Equal(k, s.Mover.CaughtNode);
+                    s.StartResectoring(k);
+                    Assert.True(s.Mover.Move(s.At(jk + 0.15)));
+                    double moved = Diff(s.Partition(k), jk);
+                    Assert.True(Math.Abs(moved - 0.15) < 0.02, string.Format("partition {0} moved by {1:F3} rad, not 0.15 (angle {2:F3})", k, moved, s.Angle()));
+                    double[] after = s.Vals();
+                    Assert.Equal(sum, after[ccw] + after[cw], 9);
+                    Assert.True(after[ccw] < before[ccw]);
+                    for (int i = 0; i < n; i++)
+                        if (i != ccw && i != cw) Assert.Equal(before[i], after[i]);
 
-                double width = Math.Abs(s.Sweep()[ccw]);
-                for (double a = jk + 0.15; a < jk + 0.45 + width; a += 0.03)
-                    s.Mover.Move(s.At(a));
-                s.Mover.Release();
-                Assert.InRange(Math.Abs(s.Sweep()[ccw]), 0.04, 0.12);
-                Assert.Equal(sum, s.Vals()[ccw] + s.Vals()[cw], 9);
+                    double width = Math.Abs(s.Sweep()[ccw]);
+                    for (double a = jk + 0.15; a < jk + 0.45 + width; a += 0.03)
+                        s.Mover.Move(s.At(a));
+                    s.Mover.Release();
+                    Assert.InRange(Math.Abs(s.Sweep()[ccw]), 0.04, 0.12);
+                    Assert.Equal(sum, s.Vals()[ccw] + s.Vals()[cw], 9);
+                }
             }
         }
 

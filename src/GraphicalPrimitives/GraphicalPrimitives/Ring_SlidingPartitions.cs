@@ -321,7 +321,7 @@ namespace GraphicalPrimitives {
                     if (this.min_angle_Resectoring + this.minSector < angle && angle < this.max_angle_Resectoring - this.minSector) {
                         double ratio = (this.max_angle_Resectoring - angle) / (this.max_angle_Resectoring - this.min_angle_Resectoring);
                         if (this.iBorderToMove == 0)
-                            this.m_angle = angle;
+                            this.Angle = angle;
                         this.vals[this.iSector_Counterclock] = this.two_sectors_sum_values * ratio;
                         this.vals[this.iSector_Clockwise] = this.two_sectors_sum_values - this.vals[this.iSector_Counterclock];
                         this.SweepAngles();
