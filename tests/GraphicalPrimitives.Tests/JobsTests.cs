@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using MoveGraphLibrary;
 using Xunit;
 
@@ -347,6 +348,11 @@ namespace GraphicalPrimitives.Tests
             Assert.Equal(Rotation.CounterClockwise, restored[2].DrawingDirection);
             Assert.True(UI.Field<bool>(reopened, "bShowCovers"));
             reopened.Close();
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(Form_Main.strRegKey + "Form_Circles_SlidingPartitions", true))
+                key.DeleteValue("Info");
+            Form_Circles_SlidingPartitions noInfo = UI.Show(new Form_Circles_SlidingPartitions());   // a view without its text: the default view
+            Assert.Equal(new PointF(500, 260), UI.Field<List<Circle_SlidingPartitions>>(noInfo, "circles")[1].Center);
+            noInfo.Close();
 
             Form_Add_Ring ring = UI.Show(new Form_Add_Ring());
             UI.Field<NumericUpDown>(ring, "numericUD_Sectors").Value = 9;

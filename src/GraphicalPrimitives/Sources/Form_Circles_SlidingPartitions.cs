@@ -507,7 +507,7 @@ namespace GraphicalPrimitives
                                         circles.Add(graphObj);
                                 }
 
-                                if (scCovers != null && scAdd != null)
+                                if (scCovers != null && scAdd != null && info != null)
                                     if (circles.Count >= countCircles)
                                         bRestore = true;
                             }
