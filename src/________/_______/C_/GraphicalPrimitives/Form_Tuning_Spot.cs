@@ -165,6 +165,7 @@ namespace GraphicalPrimitives
 			}
 		private void OnMouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 			{
+			iPressedCell = -1;
 			ptMouse_Down = e.Location;
 			if( mover.Catch( e.Location, e.Button))
 				{
