@@ -40,7 +40,7 @@ namespace GraphicalPrimitives
         public Ring_SimpleCover(Form frm, Mover mvr, PointF ptC, float rOut, float rIn, double[] fVals,
                      Color clr_0, Color clr_1) : this(frm, mvr, ptC, rOut, rIn, 0.0, fVals)
         {
-            SetColors(Auxi_Colours.SmoothColorsList(fVals.Length, clr_0, clr_1));
+            SetColors(Auxi_Colours.SmoothColorsList(vals.Length, clr_0, clr_1));
         }  // constructor
 
             // Verfications
@@ -216,6 +216,7 @@ namespace GraphicalPrimitives
                 gp.AddArc(rInside, angle, sweepDegree);
                 gp.AddArc(rOutside, angle + sweepDegree, -sweepDegree);
                 grfx.FillPath(brush, gp);
+                brush.Dispose();
                 gp.Reset();
 
                 grfx.DrawArc(penBord, rInside, angle, sweepDegree);
@@ -225,6 +226,8 @@ namespace GraphicalPrimitives
                 grfx.DrawLine(penBord, ptIn, ptOut);
                 angle += sweepDegree;
             } // for
+            penBord.Dispose();
+            gp.Dispose();
         } // DrawSectors
 
         // === changing ===

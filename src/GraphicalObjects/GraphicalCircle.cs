@@ -88,7 +88,7 @@ namespace GraphicalPrimitives
         public Circle(Form frm, Mover mvr, PointF ptC, float rad, double[] fVals, Color clr_0, Color clr_1)
             : this(frm, mvr, ptC, rad, 0, fVals)
         {
-              SetColors(Auxi_Colours.SmoothColorsList(fVals.Length, clr_0, clr_1));
+              SetColors(Auxi_Colours.SmoothColorsList(vals.Length, clr_0, clr_1));
         }
 
         /// <summary>Calculates new value for distances of the nodes on the border.</summary>
@@ -227,7 +227,8 @@ namespace GraphicalPrimitives
             for (int i = 0; i < vals.Length; i++)
             {
                 sweep = -(float)Auxi_Convert.RadianToDegree(this.sweep[i]);
-                grfx.FillPie(new SolidBrush(clrs[i]), rcC, start, sweep);
+                using (SolidBrush brush = new SolidBrush(clrs[i]))
+                    grfx.FillPie(brush, rcC, start, sweep);
                 start += sweep;
             }
             grfx.DrawLine(penInnerBorder, m_center, Auxi_Geometry.PointToPoint(m_center, m_angle, m_radius));

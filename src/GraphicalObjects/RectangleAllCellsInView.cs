@@ -57,12 +57,12 @@ namespace GraphicalPrimitives
             cellHeight = System.Math.Max(System.Math.Abs(singleHeight), minCellSize);
             nCols = rect.Width / cellWidth;
             nRows = rect.Height / cellHeight;
-            if (nRows * nCols >= cells) {
+            if (nRows * nCols >= nCells) {
                 rc = rect;
             }
             else {
                 nRows = 2;
-                nCols = (cells + 1) / 2;
+                nCols = (nCells + 1) / 2;
                 rc = new Rectangle(rect.Left, rect.Top, nCols * cellWidth, nRows * cellHeight);
             }
         }

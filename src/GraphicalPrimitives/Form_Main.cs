@@ -129,6 +129,7 @@ namespace GraphicalPrimitives
                         spot.Radius = form.Radius;
                         spot.Color = form.Color;
                     }
+                    form.Dispose();
                 }
                 Invalidate();
             }
@@ -154,6 +155,7 @@ namespace GraphicalPrimitives
                 RenewMover();
                 Invalidate();
             }
+            form.Dispose();
         }
 
         void Click_miCircles(Object sender, EventArgs e)

@@ -63,6 +63,7 @@ namespace MoveGraphLibrary
             for (int i = m_nodes.Length - 1; i >= 0; i--) {
                 m_nodes[i].Draw(grfx, pen, m_clearance);
             }
+            pen.Dispose();
         }
     }
 }

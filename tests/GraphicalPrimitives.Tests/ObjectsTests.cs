@@ -118,6 +118,11 @@ namespace GraphicalPrimitives.Tests
                 Assert.False(t.Movable);
             }
             Assert.False(fromReg.Rotatable);
+
+            // the view of a text in a larger font brings its size, and so its frame, along
+            var plain = new MoveableText(form, text.Location, text.Text);
+            plain.CopyView(text);
+            Assert.Equal(text.RectAround, plain.RectAround);
         }
 
         [Fact]

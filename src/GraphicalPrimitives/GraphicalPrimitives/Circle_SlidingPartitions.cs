@@ -148,7 +148,8 @@ namespace GraphicalPrimitives {
             for (int i = 0; i < vals.Length; i++) {
                 /* sweep angle */
                 float fS = -(float)Auxi_Convert.RadianToDegree(sweep[i]);
-                grfx.FillPie(new SolidBrush(clrs[i]), rc, aS, fS);
+                using (SolidBrush brush = new SolidBrush(clrs[i]))
+                    grfx.FillPie(brush, rc, aS, fS);
                 aS += fS;
             }
             /* partitions and border */

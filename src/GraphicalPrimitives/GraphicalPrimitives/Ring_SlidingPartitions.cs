@@ -64,7 +64,7 @@ namespace GraphicalPrimitives {
         public Ring_SlidingPartitions(Form frm, Mover mvr, PointF ptC, float rOut, float rIn, 
             double[] fVals, Color clr_0, Color clr_1) 
             : this(frm, mvr, ptC, rOut, rIn, 0.0, fVals) {
-                int k = fVals.Length;
+                int k = vals.Length;
                 SetColors(Auxi_Colours.SmoothColorsList(k, clr_0, clr_1));
         }
         
@@ -223,6 +223,7 @@ namespace GraphicalPrimitives {
                 gp.AddArc(recInner, aS, fS);
                 gp.AddArc(recOuter, aS + fS, -fS);
                 grfx.FillPath(sb, gp);
+                sb.Dispose();
                 gp.Reset();
                 /* for borders */
                 Point ptOut = Auxi_Geometry.EllipsePoint(recInner, (double)(-aS), 1.0);
@@ -232,6 +233,7 @@ namespace GraphicalPrimitives {
                 /* */
                 aS += fS;
             }
+            gp.Dispose();
             if (this.bShowBorders) {
                 grfx.DrawEllipse(penBorders, recInner);
                 grfx.DrawEllipse(penBorders, recOuter);

@@ -96,7 +96,7 @@ namespace GraphicalPrimitives
 
     public void CopyView(MoveableText src)
     {
-      this.font = src.Font;
+      this.Font = src.Font;
       this.angle = src.Angle;
       this.color = src.Color;
       this.bBackground = src.ShowBackground;
@@ -346,7 +346,8 @@ namespace GraphicalPrimitives
         Point[] points = Auxi_Geometry.TextCorners(nW, nH,
           angle,
           ptMiddle, TextBasis.middle);
-        grfx.FillPolygon(new SolidBrush(clrBack), points);
+        using (SolidBrush brush = new SolidBrush(clrBack))
+          grfx.FillPolygon(brush, points);
       }
 
       // Draw text:

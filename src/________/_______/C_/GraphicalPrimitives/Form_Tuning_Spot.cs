@@ -33,6 +33,10 @@ namespace GraphicalPrimitives
 				{
 				components.Dispose();
 				}
+			if( disposing)
+				{
+				penAuxi.Dispose();
+				}
 			base.Dispose( disposing );
 			}
 		private void InitializeComponent()
@@ -220,6 +224,7 @@ namespace GraphicalPrimitives
 				m_spot.Color = colordlg.Color;
 				this.Invalidate();
 				}
+			colordlg.Dispose();
 			}
 		//свойства
 		public int Radius			{get{return m_spot.Radius;}}
