@@ -108,7 +108,7 @@ namespace GraphicalPrimitives
 				Spaces sp = new Spaces(this);
 				btnColor.Location = new Point( sp.FormSideSpace
 					,Convert.ToInt32(m_spot.Center.Y + m_spot.Radius + 2 * sp.Ver_betweenFrames));
-				this.scColor = new SolitaryControl((Control)btnColor);
+				this.scColor = new SolitaryControl(btnColor);
 				//
 				int rrSamplesRight = Convert.ToInt32(Math.Max(m_spot.Center.X + m_spot.Radius,btnColor.Right)) 
 					+ 2 * sp.Hor_betweenFrames;
@@ -151,20 +151,20 @@ namespace GraphicalPrimitives
 				grfx.DrawLine(penAuxi,area.Left,yLine,area.Right,yLine);
 				}
 
-			int cnclsCount = SpotCC.MaxRadius-SpotCC.MinRadius + 1;
+			int nCells = SpotCC.MaxRadius-SpotCC.MinRadius + 1;
 
 			ControlPaint.DrawBorder3D(grfx,area,System.Windows.Forms.Border3DStyle.Sunken);
 			Rectangle rr;
-			for( int cncls = 0; cncls < cnclsCount; ++cncls)
+			for( int iCell = 0; iCell < nCells; ++iCell)
 				{
-				rr = rrSamples.CellArea(cncls);
-				if( cncls == iSelectedCell)
+				rr = rrSamples.CellArea(iCell);
+				if( iCell == iSelectedCell)
 					{
 					//выбранная клетка
 					rr.Inflate(-2,-2);
 					grfx.FillRectangle(Brushes.White,rr);
 					}
-				Auxi_Drawing.FillEllipse(grfx,Auxi_Geometry.Middle(rr),cncls + SpotCC.MinRadius,Color.Black);
+				Auxi_Drawing.FillEllipse(grfx,Auxi_Geometry.Middle(rr),iCell + SpotCC.MinRadius,Color.Black);
 				}
 			}
 		private void OnMouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -178,8 +178,8 @@ namespace GraphicalPrimitives
 				if( go is RectangleAllCellsInView && e.Button == MouseButtons.Left 
 					&& mover.CaughtNode == rrSamples.NodesCount-1 )
 					{
-					int cnclsX,cnclsY;
-					iPressedCell = rrSamples.CellOrderByPoint(e.Location,out cnclsX,out cnclsY);
+					int iRow,jCol;
+					iPressedCell = rrSamples.CellOrderByPoint(e.Location,out iRow,out jCol);
 					}
 				}
 			}
@@ -271,7 +271,7 @@ namespace GraphicalPrimitives
 					{
 					string[] strs = (string[])regKey.GetValue(nameMain);
 					//check valid data
-					if( strs != null && strs.Length == 5 && Convert.ToInt32(strs[0]) >= 620)
+					if( strs != null && strs.Length == 5 && Convert.ToInt32(strs[0]) >= m_version)
 						{
 						ClientSize = Auxi_Convert.ToSize(strs,1);
 						m_spot.Move( Convert.ToInt32( Convert.ToSingle(strs[3]) - m_spot.Center.X)
