@@ -49,17 +49,17 @@ namespace GraphicalPrimitives {
 
         /* main functions */
         private void CheckedValues(double[] fVals) {
-            bool bSuperior = true;
+            bool bValid = true;
             if (fVals == null || fVals.Length < 1 || Auxi_Common.SumArray(fVals, true) == 0) {
-                bSuperior = false;
+                bValid = false;
             } else {
                 foreach (double d in fVals)
                     if (d <= 0) {
-                        bSuperior = false;
+                        bValid = false;
                         break;
                     }
             }
-            if (!bSuperior) {
+            if (!bValid) {
                 vals = new double[] { 1.0, 2.0, 3.0, 4.0 };
             } else {
                 vals = new double[fVals.Length];
@@ -163,10 +163,10 @@ namespace GraphicalPrimitives {
 
         /* resizing tools */
         public void StartResizing(Point ptMouse) {
-            double angle_min_max = Auxi_Geometry.Line_Angle(m_center, ptMouse);
-            ptInnerLimit = Auxi_Geometry.PointToPoint(m_center, angle_min_max, (double)minRadius);
-            ptOuterLimit = Auxi_Geometry.PointToPoint(m_center, angle_min_max, (double)(4000));
-            Cursor.Position = form.PointToScreen(Point.Round(Auxi_Geometry.PointToPoint(m_center, angle_min_max, (double)m_radius)));
+            double angle = Auxi_Geometry.Line_Angle(m_center, ptMouse);
+            ptInnerLimit = Auxi_Geometry.PointToPoint(m_center, angle, minRadius);
+            ptOuterLimit = Auxi_Geometry.PointToPoint(m_center, angle, 4000);
+            Cursor.Position = form.PointToScreen(Point.Round(Auxi_Geometry.PointToPoint(m_center, angle, m_radius)));
         }
         public void StartResectoring(int iNode) {
             iBorderToMove = iNode;
@@ -188,8 +188,8 @@ namespace GraphicalPrimitives {
             two_sectors_sum_values = vals[iSector_Clockwise] + vals[iSector_Counterclock];
         }
         public void StartRotation(Point ptMouse) {
-            double angle_min_max = Auxi_Geometry.Line_Angle(m_center, ptMouse);
-            compensation = Auxi_Common.LimitedRadian(angle_min_max - m_angle);
+            double angle = Auxi_Geometry.Line_Angle(m_center, ptMouse);
+            compensation = Auxi_Common.LimitedRadian(angle - m_angle);
         }
 
         /* cover: partitions 0..n-1, inside n, border n+1 */
@@ -217,13 +217,13 @@ namespace GraphicalPrimitives {
                 if (i == vals.Length) { // inside
                     Move(dx, dy);
                 } else if (i == vals.Length + 1) { // radius
-                    PointF ptBase, ptR; PointOfSegment pPois;
-                    Auxi_Geometry.Distance_PointSegment(ptM, ptInnerLimit, ptOuterLimit, out ptBase, out pPois, out ptR);
+                    PointF ptBase, ptR; PointOfSegment place;
+                    Auxi_Geometry.Distance_PointSegment(ptM, ptInnerLimit, ptOuterLimit, out ptBase, out place, out ptR);
                     Radius = Convert.ToSingle(Auxi_Geometry.Distance(m_center, ptR));
                     Cursor.Position = form.PointToScreen(Point.Round(ptR));
                     bNeedsDefineCover = true;
                 } else if (vals.Length > 1) { // partition; a single sector has none to slide
-                    double angle = Auxi_Geometry.Line_Angle(m_center, (PointF)ptM);
+                    double angle = Auxi_Geometry.Line_Angle(m_center, ptM);
                     if (angle > max_angle_Resectoring)
                         angle -= 2.0 * Math.PI;
                     else if (angle < min_angle_Resectoring)
@@ -238,7 +238,7 @@ namespace GraphicalPrimitives {
                     }
                 }
             } else if (catcher == MouseButtons.Right) {
-                Angle = Auxi_Geometry.Line_Angle(m_center, (PointF)ptM) - compensation;
+                Angle = Auxi_Geometry.Line_Angle(m_center, ptM) - compensation;
                 bNeedsDefineCover = true;
             }
             return bNeedsDefineCover;

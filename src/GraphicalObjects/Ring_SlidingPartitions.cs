@@ -64,23 +64,22 @@ namespace GraphicalPrimitives {
         public Ring_SlidingPartitions(Form frm, Mover mvr, PointF ptC, float rOut, float rIn, 
             double[] fVals, Color clr_0, Color clr_1) 
             : this(frm, mvr, ptC, rOut, rIn, 0.0, fVals) {
-                int k = vals.Length;
-                SetColors(Auxi_Colours.SmoothColorsList(k, clr_0, clr_1));
+                SetColors(Auxi_Colours.SmoothColorsList(vals.Length, clr_0, clr_1));
         }
         
         /* main functions */
         private void CheckedValues(double[] fVals) {
-            bool bSuperior = true;
+            bool bValid = true;
             if (fVals == null || fVals.Length < 2 || Auxi_Common.SumArray(fVals, true) == 0) {
-                bSuperior = false;
+                bValid = false;
             } else {
                 foreach (double d in fVals)
                     if (d <= 0) {
-                        bSuperior = false;
+                        bValid = false;
                         break;
                     }
             }
-            if (!bSuperior) {
+            if (!bValid) {
                 vals = new double[] { 1.0, 2.0, 3.0, 4.0 };
             } else {
                 vals = new double[fVals.Length];
@@ -226,10 +225,10 @@ namespace GraphicalPrimitives {
                 sb.Dispose();
                 gp.Reset();
                 /* for borders */
-                Point ptOut = Auxi_Geometry.EllipsePoint(recInner, (double)(-aS), 1.0);
-                Point ptIn = Auxi_Geometry.EllipsePoint(recOuter, (double)(-aS), 1.0);
+                Point ptIn = Auxi_Geometry.EllipsePoint(recInner, -aS, 1.0);
+                Point ptOut = Auxi_Geometry.EllipsePoint(recOuter, -aS, 1.0);
                 if (this.bShowBorders)
-                    grfx.DrawLine(this.penBorders, ptOut, ptIn);
+                    grfx.DrawLine(this.penBorders, ptIn, ptOut);
                 /* */
                 aS += fS;
             }
@@ -243,18 +242,18 @@ namespace GraphicalPrimitives {
         /* resizing tools */
         public void StartResizing(Point ptMouse, int iNode) {
             if (iNode == vals.Length + 1 || iNode == vals.Length + 3) {
-                double angle_min_max = Auxi_Geometry.Line_Angle(Center, ptMouse);
+                double angle = Auxi_Geometry.Line_Angle(Center, ptMouse);
                 float rm;
                 if (iNode == vals.Length + 1) {
                     rm = rInner;
-                    ptInnerLimit = Auxi_Geometry.PointToPoint(Center, angle_min_max, (double)MinimumInnerRadius);
-                    ptOuterLimit = Auxi_Geometry.PointToPoint(Center, angle_min_max, (double)(OuterRadius - MinimumWidth));
+                    ptInnerLimit = Auxi_Geometry.PointToPoint(Center, angle, MinimumInnerRadius);
+                    ptOuterLimit = Auxi_Geometry.PointToPoint(Center, angle, OuterRadius - MinimumWidth);
                 } else {
                     rm = rOuter;
-                    ptInnerLimit = Auxi_Geometry.PointToPoint(Center, angle_min_max, (double)(InnerRadius + MinimumWidth));
-                    ptOuterLimit = Auxi_Geometry.PointToPoint(Center, angle_min_max, (double)(4000));
+                    ptInnerLimit = Auxi_Geometry.PointToPoint(Center, angle, InnerRadius + MinimumWidth);
+                    ptOuterLimit = Auxi_Geometry.PointToPoint(Center, angle, 4000);
                 }
-                Cursor.Position = form.PointToScreen(Point.Round(Auxi_Geometry.PointToPoint(Center, angle_min_max, (double)rm)));
+                Cursor.Position = form.PointToScreen(Point.Round(Auxi_Geometry.PointToPoint(Center, angle, rm)));
             }
         }
         public void StartResectoring(int iNode) {
@@ -276,8 +275,8 @@ namespace GraphicalPrimitives {
             two_sectors_sum_values = vals[iSector_Clockwise] + vals[iSector_Counterclock];
         }
         public void StartRotation(Point ptMouse) {
-            double angle_min_max = Auxi_Geometry.Line_Angle(m_center, ptMouse);
-            compensation = Auxi_Common.LimitedRadian(angle_min_max - this.m_angle);
+            double angle = Auxi_Geometry.Line_Angle(m_center, ptMouse);
+            compensation = Auxi_Common.LimitedRadian(angle - this.m_angle);
         }
         public override void DefineCover() {
             CoverNode[] cns = new CoverNode[vals.Length + 4];
@@ -306,8 +305,8 @@ namespace GraphicalPrimitives {
                 if (i == vals.Length + 2) { // center
                     Move(dx, dy);
                 } else if (i == vals.Length + 1 || i == vals.Length + 3) { // radius
-                    PointF ptBase, ptR; PointOfSegment pPois;
-                    Auxi_Geometry.Distance_PointSegment(ptM, ptInnerLimit, ptOuterLimit, out ptBase, out pPois, out ptR);
+                    PointF ptBase, ptR; PointOfSegment place;
+                    Auxi_Geometry.Distance_PointSegment(ptM, ptInnerLimit, ptOuterLimit, out ptBase, out place, out ptR);
                     if (i == vals.Length + 1)
                         this.InnerRadius = Convert.ToSingle(Auxi_Geometry.Distance(Center, ptR));
                     else
@@ -315,7 +314,7 @@ namespace GraphicalPrimitives {
                     Cursor.Position = form.PointToScreen(Point.Round(ptR));
                     bNeedsDefineCover = true;
                 } else {
-                    double angle = Auxi_Geometry.Line_Angle(m_center, (PointF)ptM);
+                    double angle = Auxi_Geometry.Line_Angle(m_center, ptM);
                     if (angle > this.max_angle_Resectoring)
                         angle -= 2.0 * Math.PI;
                     else if (angle < this.min_angle_Resectoring)
@@ -330,7 +329,7 @@ namespace GraphicalPrimitives {
                     }
                 }
             } else if (catcher == MouseButtons.Right) {
-                double angle = Auxi_Geometry.Line_Angle(this.m_center, (PointF)ptM);
+                double angle = Auxi_Geometry.Line_Angle(this.m_center, ptM);
                 this.Angle = angle - this.compensation;
                 bNeedsDefineCover = true;
             }
@@ -347,8 +346,8 @@ namespace GraphicalPrimitives {
                 str[1] = m_center.X.ToString();
                 str[2] = m_center.Y.ToString();
                 /* values */
-                str[3] = ((float)this.rOuter).ToString();
-                str[4] = ((float)this.rInner).ToString();
+                str[3] = this.rOuter.ToString();
+                str[4] = this.rInner.ToString();
                 str[5] = Auxi_Convert.RadianToDegree(Angle).ToString();
                 for (int i = 0; i < vals.Length; i++)
                     str[6 + i] = vals[i].ToString();
