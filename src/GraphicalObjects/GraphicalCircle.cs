@@ -100,16 +100,16 @@ namespace GraphicalPrimitives
         /// <param name="fVals">Array with values.</param>
         private void CheckedValues(double[] fVals)
         {
-            bool test = true;
+            bool bValid = true;
             if (fVals == null || fVals.Length < 1 || Auxi_Common.SumArray(fVals, true) == 0) {
-                test = false;
+                bValid = false;
             }
             else {
                 foreach (double x in fVals) {                               // x > 0             
-                    if (x <= 0) { test = false; break; }
+                    if (x <= 0) { bValid = false; break; }
                 }
             }
-            if (!test) {
+            if (!bValid) {
                 vals = new double[] { 1, 2, 3, 4 };
             }
             else {
@@ -302,11 +302,11 @@ namespace GraphicalPrimitives
                 else
                 {                
                     // Find out intersection of relevant segment with circle (radius changes)
-                    PointF foot, pt, ptInCircle;
+                    PointF foot, ptInCircle;
                     PointOfSegment pos;
 
-                    Auxi_Geometry.Distance_PointSegment(ptM, ptNearestToCenter, ptFarAway, out foot, out pos, out pt);
-                    Cursor.Position = form.PointToScreen(Point.Round(ptInCircle = pt));
+                    Auxi_Geometry.Distance_PointSegment(ptM, ptNearestToCenter, ptFarAway, out foot, out pos, out ptInCircle);
+                    Cursor.Position = form.PointToScreen(Point.Round(ptInCircle));
                     m_radius = Convert.ToSingle(Auxi_Geometry.Distance(m_center, ptInCircle));
 
                     action = true;
