@@ -18,8 +18,8 @@ namespace GraphicalPrimitives
             supervisor = mvr;
 
             m_center = ptC;
-            rInner = Math.Max(rIn, (float) minInner);
-            rOuter = Math.Max(rOut, rInner + (float) minWidth);
+            rInner = Math.Max(rIn, minInner);
+            rOuter = Math.Max(rOut, rInner + minWidth);
 
             vals     = CheckedValues(fVals);
             DefaultColors();

@@ -412,7 +412,7 @@ namespace GraphicalPrimitives
         regkey.SetValue(name, new string[19] {version.ToString(),
           this.ptMiddle.X.ToString(), this.ptMiddle.Y.ToString(),
           this.text,
-          this.font.Name.ToString(), this.font.SizeInPoints.ToString(), ((int)this.font.Style).ToString(),
+          this.font.Name, this.font.SizeInPoints.ToString(), ((int)this.font.Style).ToString(),
           this.Angle_Degree.ToString(),
           this.color.A.ToString(), this.color.R.ToString(), this.color.G.ToString(), this.color.B.ToString(),
           this.bBackground.ToString(), 

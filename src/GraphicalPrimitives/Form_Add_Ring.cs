@@ -341,7 +341,7 @@ namespace GraphicalPrimitives
         {
           regkey.SetValue(nameMain, new string[7] {m_version.ToString(),
             this.ClientSize.Width.ToString(), this.ClientSize.Height.ToString(), 
-            fntSelected.Name.ToString(), fntSelected.SizeInPoints.ToString(),
+            fntSelected.Name, fntSelected.SizeInPoints.ToString(),
             ((int)fntSelected.Style).ToString(), numericUD_Sectors.Value.ToString()}, 
             RegistryValueKind.MultiString);
 
