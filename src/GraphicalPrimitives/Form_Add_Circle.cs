@@ -11,7 +11,7 @@ namespace GraphicalPrimitives
 {
 	/// <summary>
 	/// This form is used for the initialization of the graphical object <see cref="Circle_SlidingPartitions"/>.
-	/// The form appears when the user selects menu item <b>Insert - Circle</b>.
+	/// The form appears when the user clicks the <b>Add</b> button of <see cref="Form_Circles_SlidingPartitions"/>.
 	/// <para>
 	/// Related objects: <see cref="Circle_SlidingPartitions"/>, <see cref="Form_Main"/>, <see cref="Mover"/>, <see cref="MoveGraphLibrary.CommentedControlLTP"/> and <see cref="SolitaryControl"/>.
 	/// </para>
@@ -45,7 +45,7 @@ namespace GraphicalPrimitives
 		private Font fntSelected;
 
 		/// <summary>
-		/// Constructor called from the class <see cref="Form_Main"/>.
+		/// Constructor called from the class <see cref="Form_Circles_SlidingPartitions"/>.
 		/// </summary>
 		public Form_Add_Circle()
 		{
@@ -89,13 +89,13 @@ namespace GraphicalPrimitives
         {
 		    Spaces space = new Spaces(this, fntSelected);
 
-			float cm = 100.0f;
+			float radius = 100.0f;
 			int n = 6;
 			numericUD_Sectors.Value = n;
-			double[] ends = new double[n];
-			for (int i = 0; i < ends.Length; i++)
-				ends[i] = 2.0;
-			circle = new Circle_SlidingPartitions(this, mover, new PointF(2.0F * cm, 2.0F * cm), cm, 0.0, ends);
+			double[] values = new double[n];
+			for (int i = 0; i < values.Length; i++)
+				values[i] = 2.0;
+			circle = new Circle_SlidingPartitions(this, mover, new PointF(2.0F * radius, 2.0F * radius), radius, 0.0, values);
 			ConstructSampleCircles();
 
 			// Position for "numericUD_Sectores"
@@ -109,7 +109,7 @@ namespace GraphicalPrimitives
 			scAdd = new SolitaryControl(btnAdd);
 
 			// Determining the size of the main window.
-			ClientSize = new Size(Convert.ToInt32(cm*4), btnAdd.Bottom + space.FormBtmSpace);
+			ClientSize = new Size(Convert.ToInt32(radius*4), btnAdd.Bottom + space.FormBtmSpace);
 		}
 
 		/// <summary>
@@ -198,8 +198,8 @@ namespace GraphicalPrimitives
 
 			if (mover.Catch(e.Location, e.Button))
 			{
-				GraphicalObject ptr = mover.CaughtSource;
-				if (ptr is Circle_SlidingPartitions)
+				GraphicalObject go = mover.CaughtSource;
+				if (go is Circle_SlidingPartitions)
 				{
 					if (e.Button == MouseButtons.Left)
 					{
@@ -256,8 +256,8 @@ namespace GraphicalPrimitives
 		{
 			if (mover.Move(e.Location))
 			{
-				GraphicalObject ptr = mover.CaughtSource;
-				if (ptr is Circle_SlidingPartitions)
+				GraphicalObject go = mover.CaughtSource;
+				if (go is Circle_SlidingPartitions)
 					UpdateSampleCircles();
 				Invalidate();
 			}
@@ -313,10 +313,10 @@ namespace GraphicalPrimitives
 				else if (n > colors.Count)
 					colors.Add(Auxi_Colours.ColorPredefined(n));
 
-				double[] ends = new double[n];
-				for (int i = 0; i < ends.Length; i++)
-					ends[i] = 2.0;
-				circle = new Circle_SlidingPartitions(this, mover, circle.Center, circle.Radius, 0.0, ends);
+				double[] values = new double[n];
+				for (int i = 0; i < values.Length; i++)
+					values[i] = 2.0;
+				circle = new Circle_SlidingPartitions(this, mover, circle.Center, circle.Radius, 0.0, values);
 				circle.SetColors(colors);
 
 				ConstructSampleCircles();
@@ -402,12 +402,12 @@ namespace GraphicalPrimitives
 				keyReg = Registry.CurrentUser.OpenSubKey(appKey);
 				if (keyReg != null)
 				{
-					string[] i = (string[])keyReg.GetValue(nameMain);
-					if (i != null && i.Length == 7 && Convert.ToInt32(i[0]) == 620)
+					string[] strs = (string[])keyReg.GetValue(nameMain);
+					if (strs != null && strs.Length == 7 && Convert.ToInt32(strs[0]) == m_version)
 					{
-						ClientSize = Auxi_Convert.ToSize(i, 1);
-						fntSelected = Auxi_Convert.ToFont(i, 3);
-						numericUD_Sectors.Value = Convert.ToDecimal(i[6]);
+						ClientSize = Auxi_Convert.ToSize(strs, 1);
+						fntSelected = Auxi_Convert.ToFont(strs, 3);
+						numericUD_Sectors.Value = Convert.ToDecimal(strs[6]);
 					}
 					circle = Circle_SlidingPartitions.FromRegistry(this, mover, keyReg, "circle");
 					ccSectors = CommentedControlLTP.FromRegistry(this, keyReg, "ccSectors", numericUD_Sectors);
@@ -520,7 +520,7 @@ namespace GraphicalPrimitives
             this.DoubleBuffered = true;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
-            this.Name = "Form_AddCircle";
+            this.Name = "Form_Add_Circle";
             this.ShowIcon = false;
             this.Text = "Add circle";
             this.Load += new System.EventHandler(this.OnLoad);

@@ -27,8 +27,8 @@ namespace GraphicalPrimitives
         public Form_Colors_Circle(double[] values, List<Color> colors, double angleDegree, Rotation direction)
         {
             InitializeComponent();
-            float cm = 100.0f;
-            circle = new Circle_SlidingPartitions(this, new Mover(this), new PointF(2.0F * cm, 2.0F * cm), cm, angleDegree, values);
+            float radius = 100.0f;
+            circle = new Circle_SlidingPartitions(this, new Mover(this), new PointF(2.0F * radius, 2.0F * radius), radius, angleDegree, values);
             circle.SetColors(colors);
             circle.DrawingDirection = direction;
             ConstructSampleCircles();
@@ -36,7 +36,7 @@ namespace GraphicalPrimitives
             // Position "btnOK" under the circle and the size of the window
             btnOK.Location = new Point(Convert.ToInt32(circle.Center.X) - btnOK.Width / 2,
                                        Convert.ToInt32(circle.Center.Y + circle.Radius) + 5 * radiusSmall);
-            ClientSize = new Size(Convert.ToInt32(cm * 4), btnOK.Bottom + 2 * radiusSmall);
+            ClientSize = new Size(Convert.ToInt32(radius * 4), btnOK.Bottom + 2 * radiusSmall);
         }
 
         /// <summary>
