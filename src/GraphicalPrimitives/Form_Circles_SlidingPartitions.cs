@@ -361,7 +361,7 @@ namespace GraphicalPrimitives
 
             if (fd.ShowDialog() == DialogResult.OK)
             {
-                info.Font = fd.Font; ;
+                info.Font = fd.Font;
                 Invalidate();
             }
         }
@@ -446,8 +446,7 @@ namespace GraphicalPrimitives
                 key = Registry.CurrentUser.CreateSubKey(path);
                 if (key != null)
                 {
-                    int count = 5;
-                    string[] multiString = new string[count];
+                    string[] multiString = new string[5];
 
                     multiString[0] = m_version.ToString();
                     multiString[1] = ClientSize.Width.ToString();
@@ -462,7 +461,7 @@ namespace GraphicalPrimitives
                     info.IntoRegistry(key, "Info");
 
                     for (int i = 0; i < circles.Count; i++)
-                        (circles[i] as Circle_SlidingPartitions).IntoRegistry(key, i.ToString());
+                        circles[i].IntoRegistry(key, i.ToString());
                 }
             }
             catch { }
@@ -475,8 +474,7 @@ namespace GraphicalPrimitives
 
         void RestoreFromRegistry()
         {
-            string path = Form_Main.strRegKey;
-            path += strAddRegKey;
+            string path = Form_Main.strRegKey + strAddRegKey;
             RegistryKey key = null;
             try
             {
@@ -487,7 +485,7 @@ namespace GraphicalPrimitives
 
                     if (multiString != null)
                         if (multiString.Length == 5)
-                            if (System.Convert.ToInt32(multiString[0]) >= 620)
+                            if (System.Convert.ToInt32(multiString[0]) >= m_version)
                             {
                                 ClientSize = Auxi_Convert.ToSize(multiString, 1);
                                 bShowCovers = System.Convert.ToBoolean(multiString[3]);
@@ -583,7 +581,7 @@ namespace GraphicalPrimitives
             this.toolStripSeparator1,
             this.miColors,
             this.miChangeDrawingDirection});
-            this.menuOnCircles.Name = "menuOnTriangles";
+            this.menuOnCircles.Name = "menuOnCircles";
             this.menuOnCircles.ShowImageMargin = false;
             this.menuOnCircles.Size = new System.Drawing.Size(228, 214);
             this.menuOnCircles.Opening += new System.ComponentModel.CancelEventHandler(this.OnOpening_menuOnCircles);
