@@ -358,13 +358,13 @@ namespace GraphicalPrimitives
                 for (int i = 0; i < cVals; i++)
                 {
                     vals[i] = Convert.ToDouble(strs[k + i]);
-                    clrs.Add(Auxi_Convert.ToColor(strs, 6 + cVals + i * 4));
+                    clrs.Add(Auxi_Convert.ToColor(strs, k + cVals + i * 4));
                 }
                 Ring_SimpleCover piePart = new Ring_SimpleCover(frm, mvr, ptC, rOut, rIn, fAngleDegree, vals);
                 if (piePart != null)
                 {
                     piePart.SetColors(clrs);
-                    piePart.DrawingDirection = (Rotation)Convert.ToInt32(strs[6 + cVals * 5]);
+                    piePart.DrawingDirection = (Rotation)Convert.ToInt32(strs[k + cVals * 5]);
                 }
                 return piePart;
             }
