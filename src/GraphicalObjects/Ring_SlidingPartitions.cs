@@ -280,17 +280,17 @@ namespace GraphicalPrimitives {
         }
         public override void DefineCover() {
             CoverNode[] cns = new CoverNode[vals.Length + 4];
-            int ptsPies = vals.Length;
+            int nSectors = vals.Length;
             double ang = m_angle;
-            for (int i = 0; i < ptsPies; i++) {
+            for (int i = 0; i < nSectors; i++) {
                 cns[i] = new CoverNode(i, Auxi_Geometry.PointToPoint(m_center, ang, rInner),
                     Auxi_Geometry.PointToPoint(m_center, ang, rOuter));
                 ang += sweep[i];
             }
-            cns[ptsPies] = new CoverNode(ptsPies, this.Center, rInner - delta, Behaviour.NO);
-            cns[ptsPies + 1] = new CoverNode(ptsPies + 1, this.Center, rInner + delta);
-            cns[ptsPies + 2] = new CoverNode(ptsPies + 2, this.Center, rOuter - delta, Cursors.SizeAll);
-            cns[ptsPies + 3] = new CoverNode(ptsPies + 3, this.Center, rOuter + delta);
+            cns[nSectors] = new CoverNode(nSectors, this.Center, rInner - delta, Behaviour.NO);
+            cns[nSectors + 1] = new CoverNode(nSectors + 1, this.Center, rInner + delta);
+            cns[nSectors + 2] = new CoverNode(nSectors + 2, this.Center, rOuter - delta, Cursors.SizeAll);
+            cns[nSectors + 3] = new CoverNode(nSectors + 3, this.Center, rOuter + delta);
             base.cover = new Cover(cns);
             base.cover.SetClearance(false);
         }
